@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.Networking;
+public class LobbyInstantiate : NetworkBehaviour {
+
+	public GameObject lobbyMenu;
+	int playerCount;
+	// Use this for initialization
+	void Start () {
+		NetworkServer.Spawn(lobbyMenu);
+
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}

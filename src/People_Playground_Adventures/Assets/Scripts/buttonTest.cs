@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class buttonTest : MonoBehaviour {
+
+	// Use this for initialization
+	void Start ()
+    {
+        print(gameObject.layer);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
