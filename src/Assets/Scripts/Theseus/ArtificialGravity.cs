@@ -45,7 +45,7 @@ public class ArtificialGravity : MonoBehaviour {
         switch (currentMap)
         {
             //This is the script for Roman_Numerals' gravity
-            case playerMovementt.Map.roman_numerals:
+            case playerMovementt.Map.cube:
 
             //Stop gravity acceleration, since there'll only ever be one direction it's pulling towards
             gravity = Vector3.zero;
