@@ -268,7 +268,7 @@ namespace UnityEngine
 
         // ---- Instantiate and the serializer's rules ----
 
-        static bool Serialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized
+        static bool Serialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute))
             && (f.IsPublic || f.IsDefined(typeof(SerializeField)))
             && !(f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() != typeof(List<>))
             && !f.FieldType.IsInterface && !typeof(Delegate).IsAssignableFrom(f.FieldType);

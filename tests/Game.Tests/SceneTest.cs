@@ -14,13 +14,7 @@ public abstract class SceneTest
         Engine.Log = null;
     }
 
-    protected static GameObject Make(string name, Vector3 position = default, Transform parent = null)
-    {
-        GameObject g = new GameObject(name);
-        if (parent != null) g.transform.SetParent(parent, false);
-        g.transform.position = position;
-        return g;
-    }
+    protected static GameObject Make(string name, Vector3 position = default, Transform parent = null) => Scenes.Make(name, position, parent);
 
     protected static T Add<T>(GameObject g) where T : Component => g.AddComponent<T>();
 

@@ -78,6 +78,7 @@ public class MainMenu : MonoBehaviour
 				{
 					print (Input.GetAxis (currentControllers [iterator]));
 					playerPanels[numPlayers].GetComponent<PlayerPanel> ().PlayerJoin(currentControllers[iterator]);
+					numPlayers ++;
 					currentControllers.RemoveAt (iterator);
 
 					foreach (string thing in currentControllers)
@@ -153,6 +154,7 @@ public class MainMenu : MonoBehaviour
 
 		int timeValue = timeLimitDropdown.GetComponent<Dropdown> ().value;
 		sceneSwitchControl.GetComponent<SceneSwitchControl> ().SetSceneValues (botValue, scoreValue, timeValue);
+		currentMenu = Menus.gameSetup;
 
 		StartSceneLoad ();
 	}
