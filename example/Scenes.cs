@@ -13,8 +13,8 @@ public static class Scenes
     public static GameObject Make(string name, Vector3 position = default, Transform parent = null)
     {
         GameObject g = new GameObject(name);
-        if (parent != null) g.transform.SetParent(parent, false);
-        g.transform.position = position;
+        g.transform.SetParent(parent, false);
+        g.transform.localPosition = position;
         return g;
     }
 

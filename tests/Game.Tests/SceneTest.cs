@@ -40,3 +40,21 @@ public abstract class SceneTest
     protected static void Near(float expected, float actual, float tolerance = 0.01f) =>
         Assert.True(System.Math.Abs(expected - actual) <= tolerance, $"expected {expected}, got {actual}");
 }
+
+// A match scene as the start leaves it: the bot and the scene switch kept from the menu, then the match's own objects.
+public abstract class MatchTest : SceneTest
+{
+    protected static Scenes.MatchScene Match(int targetScore = 3, int minutes = 1, int bots = 1)
+    {
+        var glyphs = Scenes.Glyphs();
+        SceneSwitchControl sceneSwitch = Make("Scene Switch").AddComponent<SceneSwitchControl>();
+        sceneSwitch.tag = "SceneInputContainer";
+        sceneSwitch.botExemplar = Scenes.BotPrefab(glyphs);
+        Frames(1);
+        sceneSwitch.SetSceneValues(bots, targetScore, minutes);
+        return Scenes.Match(glyphs);
+    }
+
+    /// <summary>Past the 6 s countdown: the match is playing.</summary>
+    protected static void Countdown() => Seconds(6.1f);
+}

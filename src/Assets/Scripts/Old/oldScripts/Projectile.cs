@@ -193,6 +193,7 @@ public class Projectile : MonoBehaviour
                         rivetedObject.GetComponent<PanelingBlueFade>().SetColor();
                         rivetedObject.AddComponent<Slam>();
                         rivetedObject.AddComponent<ArtificialGravity>();
+                        GameObject.FindGameObjectWithTag("GameController").GetComponent<Control>().AddActivatedPanels(rivetedObject);
                         target.AddComponent<FixedJoint>();
                         target.GetComponents<FixedJoint>()[target.GetComponents<FixedJoint>().Length - 1].connectedBody = rb;
 
