@@ -49,6 +49,26 @@ public static class Scenes
         }).ToList();
     }
 
+    /// <summary>UI glyph prefabs (an Image with a GlyphInfo) for the event tags, upper and lower case.</summary>
+    public static List<EventArrange.DictionaryEntry> UiGlyphs() =>
+        (Letters + Letters.ToLower()).Select(c =>
+        {
+            Image glyph = Image(c.ToString(), null, c.ToString());
+            glyph.gameObject.AddComponent<GlyphInfo>().radius = 20;
+            return new EventArrange.DictionaryEntry { key = c.ToString(), entry = Engine.Prefab(glyph.gameObject) };
+        }).ToList();
+
+    /// <summary>A player's UI: UIArrange with the event tag prefab it instantiates for alerts.</summary>
+    public static UIArrange PlayerUI(Transform parent)
+    {
+        UIArrange ui = Make("Player UI", default, parent).AddComponent<UIArrange>();
+        GameObject tag = Make("Event Tag");
+        tag.AddComponent<RectTransform>();
+        tag.AddComponent<EventArrange>().dictionary = UiGlyphs();
+        ui.eventArrangeExemplar = Engine.Prefab(tag);
+        return ui;
+    }
+
     static IndicatorGlyphCreation Nametag(Transform parent, List<IndicatorGlyphCreation.DictionaryEntry> glyphs)
     {
         IndicatorGlyphCreation tag = Make("Nametag", new Vector3(0, 2, 0), parent).AddComponent<IndicatorGlyphCreation>();
@@ -91,6 +111,14 @@ public static class Scenes
         marker.AddComponent<JumpTarget>();
         Nametag(bot.transform, glyphs);
         Make("Indicator", default, bot.transform).AddComponent<Flag_Face_Indicator>().scalar = 10;
+        GameObject hip = Make("Hip", default, bot.transform);
+        hip.tag = "Player";
+        hip.AddComponent<Rigidbody>();
+        hip.AddComponent<CapsuleCollider>().height = 1.5f;
+        ragdoll.LimbList = new List<GameObject> { hip };
+        ragdoll.AllLimbList = new List<GameObject> { hip };
+        ragdoll.RotationSet = new List<Quaternion> { Quaternion.identity };
+        ragdoll.GetUpBackRotationSet = new List<Quaternion> { Quaternion.identity };
         movement.cam = cam;
         movement.head = head;
         movement.camGyro = gyro;
@@ -203,6 +231,7 @@ public static class Scenes
         marker.AddComponent<MeshRenderer>();
         marker.AddComponent<JumpTarget>().point = Make("Jump Point");
         Nametag(human.transform, glyphs);
+        PlayerUI(human.transform);
         movement.cam = cam;
         movement.head = head;
         movement.camGyro = gyro;

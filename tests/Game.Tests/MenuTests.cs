@@ -135,7 +135,8 @@ public class MenuTests : SceneTest
         Assert.Equal(0, menu.sceneSwitch.targetScore);
         Assert.Equal(3, menu.sceneSwitch.timeLimit);
         Assert.Equal(2, menu.sceneSwitch.botList.Count(b => b != null));
-        Assert.Equal(4, GameObject.FindGameObjectsWithTag("Player").Length);
+        Assert.All(menu.sceneSwitch.botList, bot => Assert.Equal("Player", bot.GetComponentInChildren<JumpTarget>().point.tag));
+        Assert.All(menu.sceneSwitch.botList, bot => Assert.True(bot.GetComponentInChildren<JumpTarget>().point != null));
     }
 
     static GameObject Key(string letter, Transform parent)
