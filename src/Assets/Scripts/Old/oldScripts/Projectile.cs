@@ -173,7 +173,7 @@ public class Projectile : MonoBehaviour
                     player.GetComponent<PlayerScript>().ProjectileHit(gameObject);
 
                 }
-                if (target.tag == "Paneling") {
+                else if (target.tag == "Paneling") {
                     rb.velocity = new Vector3(0, 0, 0);
                     gameObject.GetComponent<Gravity>().mobile = true;
                     gameObject.GetComponent<Gravity>().on = true;
