@@ -11,19 +11,6 @@ public class MatchTests : MatchTest
     static string Letters(Component nametag) =>
         string.Concat(nametag.GetComponentsInChildren<GlyphInfo>().Select(g => g.name.Replace("(Clone)", "")));
 
-    /// <summary>Runs frames until the condition holds; returns the seconds it took.</summary>
-    static float Until(System.Func<bool> condition, float maxSeconds = 90)
-    {
-        float seconds = 0;
-        while (!condition())
-        {
-            Assert.True(seconds < maxSeconds, "timed out");
-            Engine.Frame(Step);
-            seconds += Step;
-        }
-        return seconds;
-    }
-
     [Fact]
     public void G1_SetupPlacesGoalsAndPlayersNamesTheBotAndTakesTheKeptSettings()
     {

@@ -25,6 +25,19 @@ public abstract class SceneTest
 
     protected static void Seconds(float seconds) => Frames((int)System.Math.Round(seconds / Step));
 
+    /// <summary>Runs frames until the condition holds; returns the seconds it took.</summary>
+    protected static float Until(System.Func<bool> condition, float maxSeconds = 90)
+    {
+        float seconds = 0;
+        while (!condition())
+        {
+            Assert.True(seconds < maxSeconds, "timed out");
+            Engine.Frame(Step);
+            seconds += Step;
+        }
+        return seconds;
+    }
+
     /// <summary>One frame with the key held down, then one with it released.</summary>
     protected static void Press(KeyCode key)
     {
