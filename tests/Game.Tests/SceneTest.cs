@@ -11,7 +11,7 @@ public abstract class SceneTest
     protected SceneTest()
     {
         Engine.Reset();
-        if (System.Environment.GetEnvironmentVariable("SCRIPT_LOG") == null) Engine.Log = null;
+        Engine.Log = null;
     }
 
     protected static GameObject Make(string name, Vector3 position = default, Transform parent = null) => Scenes.Make(name, position, parent);
