@@ -18,6 +18,13 @@ public static class Scenes
         return g;
     }
 
+    public static Camera MainCamera(Vector3 position = default, Transform parent = null)
+    {
+        GameObject camera = Make("Main Camera", position, parent);
+        camera.tag = "MainCamera";
+        return camera.AddComponent<Camera>();
+    }
+
     public static List<Sprite> Sprites(params string[] names) => names.Select(n => new Sprite(n)).ToList();
 
     public static Image Image(string name, Transform parent = null, string sprite = null)
@@ -141,9 +148,7 @@ public static class Scenes
 
     public static MainMenuScene MainMenu(GameObject botPrefab)
     {
-        GameObject camera = Make("Main Camera", new Vector3(0, 0, -10));
-        camera.tag = "MainCamera";
-        camera.AddComponent<Camera>();
+        MainCamera(new Vector3(0, 0, -10));
         GameObject menuObject = Make("Menu");
         MainMenu menu = menuObject.AddComponent<MainMenu>();
         ScrapperInteract drag = menuObject.AddComponent<ScrapperInteract>();
@@ -221,9 +226,7 @@ public static class Scenes
         human.AddComponent<FlagInteract>().flagGrab = Make("Grab Prompt", default, human.transform);
         human.AddComponent<PlayerInfo>().name = "Buggy Darwin";
         GameObject gyro = Make("Camera Gyro", new Vector3(0, 0.5f, 0), human.transform);
-        GameObject cam = Make("Main Camera", default, gyro.transform);
-        cam.tag = "MainCamera";
-        cam.AddComponent<Camera>();
+        GameObject cam = MainCamera(default, gyro.transform).gameObject;
         CameraRotation rotation = gyro.AddComponent<CameraRotation>();
         rotation.cam = cam;
         GameObject head = Make("Head", new Vector3(0, 0.8f, 0), human.transform);

@@ -4,14 +4,6 @@ using Xunit;
 
 public class FlagTests : SceneTest
 {
-    static Rigidbody Body(string name, Vector3 at)
-    {
-        Rigidbody body = Add<Rigidbody>(Make(name, at));
-        body.useGravity = false;
-        Add<BoxCollider>(body.gameObject);
-        return body;
-    }
-
     [Fact]
     public void D5_BodyHelpersStoreVelocitiesFreezeSetGravityAndUnfreezeOnHits()
     {
@@ -118,9 +110,7 @@ public class FlagTests : SceneTest
     [Fact]
     public void D7_IndicatorsFaceTheCameraOrTheirTargetAndScaleWithDistance()
     {
-        GameObject camera = Make("Main Camera", new Vector3(0, 0, -10));
-        camera.tag = "MainCamera";
-        Add<Camera>(camera);
+        Scenes.MainCamera(new Vector3(0, 0, -10));
         GameObject face = Make("Face");
         Add<CameraFace>(face);
         GameObject away = Make("Away");

@@ -134,7 +134,7 @@ public class MatchTests : MatchTest
     [Fact]
     public void G5_TheCubeScoresEachFullSecondInTheGoalCylinder()
     {
-        Add<Camera>(Make("Main Camera")).tag = "MainCamera";
+        Scenes.MainCamera();
         GameObject cylinder = Make("Goal Cylinder", new Vector3(0, -90, 0));
         ScoreDisplay display = Add<ScoreDisplay>(Make("Display"));
         display.numbers = Scenes.Sprites("0", "1", "2", "3", "4", "5", "6", "7", "8", "9");

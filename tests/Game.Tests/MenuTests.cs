@@ -250,9 +250,7 @@ public class MenuTests : SceneTest
     [Fact]
     public void M8_DraggingTheScrapperMovesTheAltSpringJointUntilRelease()
     {
-        GameObject camera = Make("Main Camera", new Vector3(0, 0, -10));
-        camera.tag = "MainCamera";
-        Add<Camera>(camera);
+        Scenes.MainCamera(new Vector3(0, 0, -10));
         GameObject scrapper = Make("Scrapper");
         Add<BoxCollider>(scrapper);
         Add<ScrapperGrav>(scrapper);

@@ -4,13 +4,6 @@ using Xunit;
 
 public class MovementTests : MatchTest
 {
-    static Rigidbody Body(string name, Vector3 at)
-    {
-        Rigidbody body = Add<Rigidbody>(Make(name, at));
-        body.useGravity = false;
-        return body;
-    }
-
     static GameObject Wall(Vector3 at, Vector3 size)
     {
         GameObject wall = Make("Wall", at);
@@ -37,7 +30,6 @@ public class MovementTests : MatchTest
         GameObject planet = Make("Planet", new Vector3(0, -200, 0));
         Add<BoxCollider>(planet);
         Rigidbody lander = Body("Lander", new Vector3(0, -200, 0));
-        Add<BoxCollider>(lander.gameObject);
         ArtificialGravity planetGravity = Add<ArtificialGravity>(lander.gameObject);
         planetGravity.currentMap = playerMovementt.Map.solar_system;
         planetGravity.currentPlanet = planet;
@@ -112,9 +104,7 @@ public class MovementTests : MatchTest
         Add<Animator>(player);
         playerMovementt move = Add<playerMovementt>(player);
         move.camGyro = Make("Camera Gyro", new Vector3(0, 0.5f, 0), player.transform);
-        move.cam = Make("Main Camera", default, move.camGyro.transform);
-        move.cam.tag = "MainCamera";
-        Add<Camera>(move.cam);
+        move.cam = Scenes.MainCamera(default, move.camGyro.transform).gameObject;
         Add<CameraRotation>(move.camGyro).cam = move.cam;
         move.head = move.headGyro = Make("Head", new Vector3(0, 0.8f, 0), player.transform);
         GameObject marker = Make("Jump Target", default, player.transform);

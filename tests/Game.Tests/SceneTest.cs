@@ -16,6 +16,15 @@ public abstract class SceneTest
 
     protected static GameObject Make(string name, Vector3 position = default, Transform parent = null) => Scenes.Make(name, position, parent);
 
+    /// <summary>A body with a unit box collider and no engine gravity.</summary>
+    protected static Rigidbody Body(string name, Vector3 at)
+    {
+        Rigidbody body = Add<Rigidbody>(Make(name, at));
+        body.useGravity = false;
+        Add<BoxCollider>(body.gameObject);
+        return body;
+    }
+
     protected static T Add<T>(GameObject g) where T : Component => g.AddComponent<T>();
 
     protected static void Frames(int count, float dt = Step)
