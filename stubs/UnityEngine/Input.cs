@@ -8,11 +8,9 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-        RightShift = 303, LeftShift, RightControl, LeftControl,
         Mouse0 = 323, Mouse1, Mouse2
     }
 
@@ -46,23 +44,8 @@ namespace UnityEngine
             inputString = ""; mousePosition = Vector3.zero;
         }
 
-        static KeyCode Named(string name)
-        {
-            if (name.Length == 1 && char.IsLetter(name[0])) return Enum.Parse<KeyCode>(name.ToUpperInvariant());
-            if (name.Length == 1 && char.IsDigit(name[0])) return KeyCode.Alpha0 + (name[0] - '0');
-            switch (name)
-            {
-                case "space": return KeyCode.Space;
-                case "return": return KeyCode.Return;
-                case "escape": return KeyCode.Escape;
-                case "backspace": return KeyCode.Backspace;
-                case "up": return KeyCode.UpArrow;
-                case "down": return KeyCode.DownArrow;
-                case "left": return KeyCode.LeftArrow;
-                case "right": return KeyCode.RightArrow;
-            }
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
+        // The scripts name letter keys only ("t", "g").
+        static KeyCode Named(string name) => Enum.Parse<KeyCode>(name.ToUpperInvariant());
 
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => pressed.Contains(key);

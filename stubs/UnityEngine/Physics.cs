@@ -21,7 +21,6 @@ namespace UnityEngine
 
     public class Rigidbody : Component
     {
-        public float mass { get; set; } = 1;
         public Vector3 velocity { get; set; }
         public Vector3 angularVelocity { get; set; }
         public bool useGravity { get; set; } = true;
@@ -31,19 +30,15 @@ namespace UnityEngine
         public CollisionDetectionMode collisionDetectionMode { get; set; }
         Vector3 acceleration, velocityChange, angularAcceleration, angularVelocityChange;
 
-        static void Add(Vector3 v, ForceMode mode, float mass, ref Vector3 perSecond, ref Vector3 once)
+        // The mass is 1: a force is an acceleration and an impulse a change of velocity.
+        static void Add(Vector3 v, ForceMode mode, ref Vector3 perSecond, ref Vector3 once)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: perSecond += v / mass; break;
-                case ForceMode.Acceleration: perSecond += v; break;
-                case ForceMode.Impulse: once += v / mass; break;
-                default: once += v; break;
-            }
+            if (mode == ForceMode.Force || mode == ForceMode.Acceleration) perSecond += v;
+            else once += v;
         }
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => Add(force, mode, mass, ref acceleration, ref velocityChange);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => Add(torque, mode, mass, ref angularAcceleration, ref angularVelocityChange);
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) => Add(force, mode, ref acceleration, ref velocityChange);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) => Add(torque, mode, ref angularAcceleration, ref angularVelocityChange);
 
         static Vector3 Mask(Vector3 v, RigidbodyConstraints c, RigidbodyConstraints fx, RigidbodyConstraints fy, RigidbodyConstraints fz) =>
             new Vector3((c & fx) != 0 ? 0 : v.x, (c & fy) != 0 ? 0 : v.y, (c & fz) != 0 ? 0 : v.z);
@@ -78,7 +73,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>();
 
-        internal abstract Vector3 LocalCenter { get; }
         internal abstract Vector3 LocalSize { get; }
 
         internal IEnumerable<Vector3> Corners()
@@ -86,7 +80,7 @@ namespace UnityEngine
             Vector3 h = LocalSize / 2;
             for (int i = 0; i < 8; i++)
             {
-                Vector3 local = LocalCenter + new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
+                Vector3 local = new Vector3((i & 1) == 0 ? -h.x : h.x, (i & 2) == 0 ? -h.y : h.y, (i & 4) == 0 ? -h.z : h.z);
                 yield return transform.position + transform.rotation * Vector3.Scale(transform.lossyScale, local);
             }
         }
@@ -105,7 +99,7 @@ namespace UnityEngine
             if (s.x == 0 || s.y == 0 || s.z == 0) return false;
             Quaternion inv = Quaternion.Inverse(transform.rotation);
             Vector3 o = inv * (origin - transform.position), d = inv * direction;
-            o = new Vector3(o.x / s.x, o.y / s.y, o.z / s.z) - LocalCenter;
+            o = new Vector3(o.x / s.x, o.y / s.y, o.z / s.z);
             d = new Vector3(d.x / s.x, d.y / s.y, d.z / s.z);
             Vector3 h = LocalSize / 2;
             float[] oc = { o.x, o.y, o.z }, dc = { d.x, d.y, d.z }, hc = { h.x, h.y, h.z };
@@ -136,18 +130,14 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
-        internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => size;
     }
 
     public class CapsuleCollider : Collider
     {
-        public Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2;
-        internal override Vector3 LocalCenter => center;
         internal override Vector3 LocalSize => new Vector3(2 * radius, Math.Max(height, 2 * radius), 2 * radius);
     }
 

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
-        public float fieldOfView { get; set; } = 60;
 
         public static Camera main => Engine.SceneObjects()
             .Where(g => g.activeInHierarchy && g.tag == "MainCamera")
@@ -17,7 +16,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
-            const float width = 1920, height = 1080;
+            const float width = 1920, height = 1080, fieldOfView = 60;
             float t = MathF.Tan(fieldOfView * 0.017453292f / 2);
             Vector3 local = new Vector3((pos.x / width * 2 - 1) * t * width / height, (pos.y / height * 2 - 1) * t, 1);
             return new Ray(transform.position, transform.rotation * local);
@@ -35,7 +34,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material ownMaterial;
-        public bool enabled { get; set; } = true;
         public Material material { get => ownMaterial ??= new Material(); set => ownMaterial = value; }
     }
 
