@@ -13,7 +13,6 @@ namespace UnityEngine
     public static class Engine
     {
         static readonly List<GameObject> objects = new List<GameObject>();
-        static long nextOrder;
         internal static bool inFrame;
         internal static long frameCount;
         internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -56,11 +55,7 @@ namespace UnityEngine
             return root;
         }
 
-        internal static void Register(GameObject g)
-        {
-            g.order = nextOrder++;
-            objects.Add(g);
-        }
+        internal static void Register(GameObject g) => objects.Add(g);
 
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.isPrefab);
 
@@ -102,6 +97,7 @@ namespace UnityEngine
 
             foreach (Object o in destroyQueue.ToArray()) DestroyNow(o);
             destroyQueue.Clear();
+            objects.RemoveAll(g => g.destroyed);
 
             AsyncOperation ready = asyncLoads.FirstOrDefault(op => op.allowSceneActivation && op.progress >= 0.9f);
             if (ready != null) { ready.isDone = true; asyncLoads.Remove(ready); pendingScene = ready.sceneName; }

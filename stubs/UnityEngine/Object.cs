@@ -53,7 +53,6 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool active = true, kept, isPrefab;
-        internal long order;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
