@@ -113,6 +113,7 @@ public class PlayerControl : MonoBehaviour {
         if (sceneSwitch) {
             sceneSwitchController = GameObject.FindGameObjectWithTag("SceneInputContainer").GetComponent<SceneSwitchControl>();
             if (sceneSwitchController != null) {
+                sceneSwitchController.used = true;
                 if (sceneSwitchController.targetScore > 0) {
                     targetScore = sceneSwitchController.targetScore;
                 }

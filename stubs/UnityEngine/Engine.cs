@@ -214,7 +214,7 @@ namespace UnityEngine
             return new Collision { collider = other, rigidbody = rb, gameObject = rb != null ? rb.gameObject : other.gameObject };
         }
 
-        static void DestroyNow(Object o)
+        internal static void DestroyNow(Object o)
         {
             if (o.destroyed) return;
             if (o is Component c)

@@ -40,6 +40,11 @@ namespace UnityEngine
             if (obj) Engine.destroyQueue.Add(obj);
         }
 
+        public static void DestroyImmediate(Object obj)
+        {
+            if (obj) Engine.DestroyNow(obj);
+        }
+
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;

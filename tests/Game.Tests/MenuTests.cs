@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -103,14 +104,12 @@ public class MenuTests : SceneTest
     [Fact]
     public void M5_MatchSettingsGoToTheKeptSceneSwitchAndAKeyFinishesTheLoad()
     {
-        Scenes.MainMenuScene menu = Scenes.MainMenu(Scenes.BotPrefab(Scenes.Glyphs()));
+        var glyphs = Scenes.Glyphs();
+        Scenes.MainMenuScene menu = Scenes.MainMenu(Scenes.BotPrefab(glyphs));
         GameObject leftover = Make("Old Player");
         leftover.tag = "Player";
-        SceneSwitchControl used = Add<SceneSwitchControl>(Make("Old Switch"));
-        used.tag = "SceneInputContainer";
-        used.used = true;
         Frames(1);
-        Assert.True(leftover == null && used == null && menu.sceneSwitch != null);
+        Assert.True(leftover == null && menu.sceneSwitch != null);
 
         menu.menu.ChangeMenu();
         Assert.Equal(new[] { "1", "2", "3", "4" }, menu.score.options);
@@ -118,7 +117,7 @@ public class MenuTests : SceneTest
         menu.menu.ChangeMenu();
         Assert.Equal(new[] { "200", "500", "1000", "2000", "No Limit" }, menu.score.options);
         menu.score.value = 4;
-        menu.bots.value = 2;
+        menu.bots.value = 1;
         menu.time.value = 3;
         menu.menu.BeginGame();
         Frames(3);
@@ -134,9 +133,29 @@ public class MenuTests : SceneTest
         Assert.True(menu.menu == null && menu.sceneSwitch != null);
         Assert.Equal(0, menu.sceneSwitch.targetScore);
         Assert.Equal(3, menu.sceneSwitch.timeLimit);
-        Assert.Equal(2, menu.sceneSwitch.botList.Count(b => b != null));
+        Assert.Equal(1, menu.sceneSwitch.botList.Count(b => b != null));
         Assert.All(menu.sceneSwitch.botList, bot => Assert.Equal("Player", bot.GetComponentInChildren<JumpTarget>().point.tag));
         Assert.All(menu.sceneSwitch.botList, bot => Assert.True(bot.GetComponentInChildren<JumpTarget>().point != null));
+
+        // The match reads the kept switch; the next visit to the menu drops it, and the next match reads the new one.
+        Input.SetKey(KeyCode.Space, false);
+        SceneSwitchControl used = menu.sceneSwitch;
+        Scenes.MatchScene match = Scenes.Match(glyphs);
+        Frames(1);
+        Near(180, match.playerControl.timer, 0.1f);
+        SceneManager.LoadScene("mainmenu");
+        Frames(1);
+        menu = Scenes.MainMenu(Scenes.BotPrefab(glyphs));
+        Frames(1);
+        Assert.True(used == null);
+        Assert.Same(menu.sceneSwitch.gameObject, GameObject.FindGameObjectsWithTag("SceneInputContainer").Single());
+        menu.time.value = 1;
+        menu.menu.BeginGame();
+        Input.SetKey(KeyCode.Space, true);
+        Until(() => "less-cube-filled-default".Equals(Engine.LoadedScene));
+        match = Scenes.Match(glyphs);
+        Frames(1);
+        Near(60, match.playerControl.timer, 0.1f);
     }
 
     static GameObject Key(string letter, Transform parent)
@@ -235,6 +254,8 @@ public class MenuTests : SceneTest
         Stick("Joystick1A", 1);
         Assert.Equal("A", joystickName.text);
         Stick("Joystick1Horizontal", 1);
+        Stick("Joystick1A", 1);
+        Assert.Equal("", joystickName.text);
         Stick("Joystick1A", 1);
         Assert.Equal("", joystickName.text);
     }

@@ -277,7 +277,11 @@ public class MovementTests : MatchTest
         Near(90, Vector3.Angle(facing, m.bot.transform.forward), 1);
 
         m.bot.GetComponent<Rigidbody>().isKinematic = true;
-        m.bot.transform.position = new Vector3(-8, 30, -8);
+        m.bot.transform.position = new Vector3(-22, 8, 0);
+        m.bot.transform.up = new Vector3(-1, 0, 0);
+        Frames(1);
+        Vector3 probe = GameObject.Find("PointFind").transform.position;
+        Assert.True(Vector3.Dot(probe - m.bot.transform.position, m.bot.transform.up) > 0, "the probe moves out along the bot's up");
         Seconds(10.5f);
         Assert.Equal(0, anim.GetFloat("MovementY"));
         Assert.True(anim.GetBool("jumping"));
@@ -303,7 +307,7 @@ public class MovementTests : MatchTest
         Assert.Equal(0, arrived.GetComponent<Animator>().GetFloat("MovementY"));
         float turned = walker.transform.eulerAngles.y;
         Assert.True(turned > 0 && turned % 10 < 0.01f || turned % 10 > 9.99f);
-        Assert.True(walker.transform.position != Vector3.zero);
+        Near(walker.transform.forward, walker.transform.position.normalized);
 
         Press(KeyCode.Space);
         Seconds(1);

@@ -182,10 +182,17 @@ public class RivetTests : MatchTest
     public void R4_TheBotRivetsFromItsOwnCameraAndPairsItsRivets()
     {
         Scenes.MatchScene m = Match(targetScore: 0);
-        GameObject block = Target("Block", (Bot + North), true);
+        GameObject block = Target("Block", (Human + North), true);
+        Target("Wall", (Human + East), false);
         Target("Wall", (Bot + East), false);
-        Frames(1);
+        Countdown();
+        Press(KeyCode.Mouse0);
+        Aim(m, (Human + East));
+        Press(KeyCode.Mouse0);
+        GameObject[] human = { RivetOn(block), RivetOn(block).GetComponent<Gravity>().attractedTo };
+        block.transform.position = (Bot + North);
         PlayerScript_AI bot = m.bot.GetComponent<PlayerScript_AI>();
+        AimBot(m, (Bot + North));
         bot.LaunchRivet();
         GameObject first = RivetOn(block);
         Assert.True(first.GetComponent<Gravity>().mobile);
@@ -196,6 +203,8 @@ public class RivetTests : MatchTest
         Assert.Same(first, second.GetComponent<Gravity>().attractedTo);
         Assert.True(second.GetComponent<Rigidbody>().isKinematic);
         Assert.False(block.GetComponent<ArtificialGravity>().gravityOn);
+        Seconds(3.1f);
+        Assert.All(human.Concat(new[] { first, second }), r => Assert.True(r == null));
     }
 
     [Fact]
@@ -228,27 +237,26 @@ public class RivetTests : MatchTest
         ball.GetComponent<Rigidbody>().isKinematic = ball.GetComponent<Rigidbody>().useGravity = false;
         WreckingBall wrecking = Add<WreckingBall>(ball);
         GameObject block = Target("Block", (Human + North), true);
-        Target("Wall", (Human + East), false);
         Countdown();
+        m.bot.transform.position = (Human + West) - new Vector3(0, 0.5f, 0);
         Press(KeyCode.Mouse0);
-        Aim(m, (Human + East));
+        Aim(m, (Human + West));
         Press(KeyCode.Mouse0);
-        GameObject onBlock = RivetOn(block), onWall = onBlock.GetComponent<Gravity>().attractedTo;
+        GameObject hip = m.bot.GetComponent<RagdollSwitch_AI>().LimbList[0];
+        GameObject onBlock = RivetOn(block), onHip = RivetOn(hip);
+        Assert.False(block.GetComponent<ArtificialGravity>().gravityOn);
         ball.GetComponent<ArtificialGravity>().gravityOn = false;
-        ball.GetComponent<Rigidbody>().velocity = Vector3.zero;
-
-        ball.transform.position = block.transform.position;
-        Frames(1);
-        Assert.Empty(block.GetComponents<FixedJoint>());
-        Assert.True(onBlock == null && onWall == null);
-        Assert.True(ball.GetComponent<ArtificialGravity>().gravityOn);
 
         ball.GetComponent<Rigidbody>().velocity = new Vector3(-5, 0, 0);
         wrecking.destroy = true;
         ball.transform.position = m.bot.transform.position;
         Frames(2);
         Assert.Equal(RagdollSwitch_AI.CurrentMode.ragdoll, m.bot.GetComponent<RagdollSwitch_AI>().mode);
-        Assert.True(m.bot.GetComponent<RagdollSwitch_AI>().LimbList[0].GetComponent<Rigidbody>().velocity.x < -4);
+        Assert.True(hip.GetComponent<Rigidbody>().velocity.x < -4);
+        Assert.Empty(block.GetComponents<FixedJoint>());
+        Assert.True(onBlock == null && onHip == null);
+        Assert.True(block.GetComponent<ArtificialGravity>().gravityOn, "no joint is left on the block");
+        Assert.True(ball.GetComponent<ArtificialGravity>().gravityOn);
         Near(-20, ball.GetComponent<Rigidbody>().velocity.x);
     }
 }

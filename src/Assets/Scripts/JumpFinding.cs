@@ -88,7 +88,7 @@ public class JumpFinding : MonoBehaviour {
 							dummyObject.transform.position = (targetObject.transform.position - transform.position) / 2 + transform.position;
 							dummyObject.transform.up = transform.up;
 							if ((Mathf.Abs (dummyObject.transform.position.x) < 16 && Mathf.Abs (dummyObject.transform.position.y) < 16 && Mathf.Abs (dummyObject.transform.position.z) < 16)) {
-								dummyObject.transform.Translate (dummyObject.transform.up * 32f);
+								dummyObject.transform.Translate (dummyObject.transform.up * 32f, Space.World);
 							}
 							Physics.Raycast (dummyObject.transform.position, dummyObject.transform.up, out hitInfo, Mathf.Infinity);
 							cam.GetComponent<TestAICameraSmooth> ().UpdateTargetRotation (Quaternion.LookRotation (hitInfo.point - cam.transform.position));
@@ -152,7 +152,7 @@ public class JumpFinding : MonoBehaviour {
 						dummyObject.transform.position = (goal.transform.position - transform.position) / 2 + transform.position;
 						dummyObject.transform.up = transform.up;
 						if ((Mathf.Abs (dummyObject.transform.position.x) < 16 && Mathf.Abs (dummyObject.transform.position.y) < 16 && Mathf.Abs (dummyObject.transform.position.z) < 16)) {
-							dummyObject.transform.Translate (dummyObject.transform.up * 32f);
+							dummyObject.transform.Translate (dummyObject.transform.up * 32f, Space.World);
 						}
 						Physics.Raycast (dummyObject.transform.position, dummyObject.transform.up, out hitInfo, Mathf.Infinity);
 						cam.GetComponent<TestAICameraSmooth> ().UpdateTargetRotation (Quaternion.LookRotation (hitInfo.point - cam.transform.position));

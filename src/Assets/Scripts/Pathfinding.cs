@@ -78,7 +78,7 @@ public class Pathfinding : MonoBehaviour
                         blocked = false;
                     }
                 }
-                transform.Translate(6 * transform.forward * 0.824f * Time.deltaTime);
+                transform.Translate(6 * transform.forward * 0.824f * Time.deltaTime, Space.World);
                 anim.applyRootMotion = true;
             }
         }

@@ -88,7 +88,7 @@ public class WreckingBall : MonoBehaviour {
                 if(thing.connectedBody.gameObject == dummyRivet)
                 {
                     //Destroy joint if found
-                    Destroy(thing);
+                    DestroyImmediate(thing);
                     break;
                 }
             }
@@ -124,7 +124,7 @@ public class WreckingBall : MonoBehaviour {
                 if (thing.connectedBody.gameObject == dummyRivet)
                 {
                     //Destroy joint if found
-                    Destroy(thing);
+                    DestroyImmediate(thing);
                     break;
                 }
             }

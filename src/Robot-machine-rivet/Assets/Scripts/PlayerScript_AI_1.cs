@@ -75,7 +75,7 @@ public class PlayerScript_AI : MonoBehaviour {
 				foreach (FixedJoint x in projectile.GetComponent<Projectile_AI> ().rivetedObject.GetComponents<FixedJoint>()) {
 					if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
 						if (x.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
-							projectile.GetComponent<Projectile> ().TurnOnDestroy ();
+							projectile.GetComponent<Projectile_AI> ().TurnOnDestroy ();
 							break;
 						}
 					} else if (x.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
@@ -91,7 +91,7 @@ public class PlayerScript_AI : MonoBehaviour {
 				foreach (FixedJoint x in previousShot.GetComponent<Projectile_AI> ().rivetedObject.GetComponents<FixedJoint>()) {
 					if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
 						if (x.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
-							previousShot.GetComponent<Projectile> ().TurnOnDestroy ();
+							previousShot.GetComponent<Projectile_AI> ().TurnOnDestroy ();
 							break;
 						}
 					} else if (x.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {

@@ -34,7 +34,7 @@ public class Projectile_AI : MonoBehaviour {
 		dummyObject = GetComponent<Gravity> ().attractedTo.GetComponent<Projectile_AI> ().rivetedObject;
 		foreach (FixedJoint x in dummyObject.GetComponents<FixedJoint>()) {
 			if (x.connectedBody.gameObject == GetComponent<Gravity> ().attractedTo) {
-				Destroy (x);					
+				DestroyImmediate (x);					
 			}
 		}
 		if (dummyObject.GetComponents<ArtificialGravity> ().Length > 0 && dummyObject.GetComponents<FixedJoint> ().Length == 0) {

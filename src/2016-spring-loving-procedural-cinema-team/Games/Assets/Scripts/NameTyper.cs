@@ -82,8 +82,9 @@ public class NameTyper : MonoBehaviour
 
 	public void ActivateKey()
 	{
-		if (activeKey.GetComponent<KeyboardKey> ().letter.CompareTo ("<-") == 0 && nameText.text.Length > 0) {
-			nameText.text = nameText.text.Substring (0, nameText.text.Length - 1);
+		if (activeKey.GetComponent<KeyboardKey> ().letter.CompareTo ("<-") == 0) {
+			if (nameText.text.Length > 0)
+				nameText.text = nameText.text.Substring (0, nameText.text.Length - 1);
 		}
 		else
 			nameText.text += activeKey.GetComponent<KeyboardKey> ().letter;

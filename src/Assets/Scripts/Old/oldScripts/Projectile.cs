@@ -51,7 +51,7 @@ public class Projectile : MonoBehaviour
         {
             if (joint.connectedBody.gameObject == GetComponent<Gravity>().attractedTo)
             {
-                Destroy(joint);
+                DestroyImmediate(joint);
             }
         }
         if (dummyObject.GetComponents<ArtificialGravity>().Length > 0 && dummyObject.GetComponents<FixedJoint>().Length == 0)
