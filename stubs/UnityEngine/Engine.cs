@@ -77,7 +77,7 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in Scripts(true)) Send(mb, "FixedUpdate");
             StepPhysics(deltaTime);
 
-            foreach (Animator a in Active().SelectMany(g => g.GetComponents<Animator>())) if (a.enabled) a.stateTime += deltaTime;
+            foreach (Animator a in Active().SelectMany(g => g.GetComponents<Animator>())) if (a.enabled && a.state != null) a.stateTime += deltaTime;
             foreach (MonoBehaviour mb in Scripts(true)) Send(mb, "Update");
 
             foreach (Coroutine c in coroutines.ToArray())
@@ -170,7 +170,10 @@ namespace UnityEngine
 
         static void StepPhysics(float dt)
         {
-            foreach (Rigidbody rb in Active().SelectMany(g => g.GetComponents<Rigidbody>()).ToArray()) rb.Step(dt);
+            // Each body moves from where it was before the step, parents first, so a body under a moving body moves by its own velocity only.
+            Rigidbody[] bodies = Active().SelectMany(g => g.GetComponents<Rigidbody>()).OrderBy(rb => rb.GetComponentsInParent<Transform>().Length).ToArray();
+            var from = bodies.Select(rb => (rb.transform.position, rb.transform.rotation)).ToArray();
+            for (int i = 0; i < bodies.Length; i++) bodies[i].Step(dt, from[i].position, from[i].rotation);
 
             Collider[] colliders = LiveColliders().ToArray();
             var bounds = colliders.Select(c => c.WorldBounds()).ToArray();

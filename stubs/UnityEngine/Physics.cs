@@ -43,7 +43,7 @@ namespace UnityEngine
         static Vector3 Mask(Vector3 v, RigidbodyConstraints c, RigidbodyConstraints fx, RigidbodyConstraints fy, RigidbodyConstraints fz) =>
             new Vector3((c & fx) != 0 ? 0 : v.x, (c & fy) != 0 ? 0 : v.y, (c & fz) != 0 ? 0 : v.z);
 
-        internal void Step(float dt)
+        internal void Step(float dt, Vector3 fromPosition, Quaternion fromRotation)
         {
             if (!isKinematic)
             {
@@ -52,9 +52,9 @@ namespace UnityEngine
                 velocity = Mask(velocity, constraints, RigidbodyConstraints.FreezePositionX, RigidbodyConstraints.FreezePositionY, RigidbodyConstraints.FreezePositionZ);
                 angularVelocity = Mask(angularVelocity, constraints, RigidbodyConstraints.FreezeRotationX, RigidbodyConstraints.FreezeRotationY, RigidbodyConstraints.FreezeRotationZ);
                 if (angularVelocity.magnitude > maxAngularVelocity) angularVelocity = angularVelocity.normalized * maxAngularVelocity;
-                transform.position += velocity * dt;
+                transform.position = fromPosition + velocity * dt;
                 float degrees = angularVelocity.magnitude * dt * 57.29578f;
-                if (degrees > 0) transform.rotation = Quaternion.AngleAxis(degrees, angularVelocity) * transform.rotation;
+                transform.rotation = degrees > 0 ? Quaternion.AngleAxis(degrees, angularVelocity) * fromRotation : fromRotation;
             }
             acceleration = velocityChange = angularAcceleration = angularVelocityChange = Vector3.zero;
         }

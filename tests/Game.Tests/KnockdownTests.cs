@@ -28,6 +28,7 @@ public class KnockdownTests : MatchTest
         Scenes.MatchScene m = Match(targetScore: 0);
         RagdollSwitchTest ragdoll = Ragdoll(m, out GameObject hip, out GameObject spine);
         Countdown();
+        Seconds(1.1f);
         GameObject rivet = Object.Instantiate(m.human.GetComponent<PlayerScript>().projectile);
         GameObject partner = Object.Instantiate(rivet);
         rivet.GetComponent<Gravity>().attractedTo = partner;
@@ -76,8 +77,11 @@ public class KnockdownTests : MatchTest
         Assert.Equal(RagdollSwitch_AI.CurrentMode.ragdoll, ragdoll.mode);
         Assert.Equal(AIMovement.CurrentMode.ragdoll, m.bot.GetComponent<AIMovement>().mode);
         Assert.False(m.bot.GetComponent<JumpFinding>().enabled);
+        Vector3 from = hip.transform.position, botFrom = m.bot.transform.position;
         Frames(1);
         Near(-3, hip.GetComponent<Rigidbody>().velocity.x);
+        Assert.True(m.bot.transform.position.x < botFrom.x, "the body it hangs under moves too");
+        Near(from + hip.GetComponent<Rigidbody>().velocity * Step, hip.transform.position, 0.001f);
         ragdoll.ArtificialGravityMode(false);
         Assert.False(hip.GetComponent<ArtificialGravity>().gravityOn);
 
