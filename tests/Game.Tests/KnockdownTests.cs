@@ -91,6 +91,9 @@ public class KnockdownTests : MatchTest
         Assert.True(m.bot.GetComponent<JumpFinding>().enabled);
         Assert.Equal(RagdollSwitch_AI.CurrentMode.controller, ragdoll.mode);
         Assert.True(hip.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(m.bot.GetComponent<Animator>().GetBool("getup"));
+        Seconds(1);
+        Assert.False(m.bot.GetComponent<Animator>().GetBool("getup"));
     }
 
     [Fact]

@@ -290,9 +290,10 @@ public class MovementTests : MatchTest
     [Fact]
     public void V8_GravJumpFliesToTheIconAndAWalkerTurnsAroundObstaclesAndStopsNearItsTarget()
     {
-        Rigidbody flyer = Body("Flyer", Vector3.zero);
+        Rigidbody flyer = Body("Flyer", new Vector3(-20, 0, 0));
         GravJump jump = Add<GravJump>(flyer.gameObject);
-        jump.jumpIcon = Make("Jump Icon", new Vector3(0, 0, 10));
+        jump.jumpIcon = Make("Jump Icon", new Vector3(-20, 0, 10));
+        Wall(new Vector3(-20, 0, 10.5f), Vector3.one);
         GameObject walker = Make("Walker");
         Add<Animator>(walker);
         Add<BoxCollider>(walker);
@@ -312,5 +313,22 @@ public class MovementTests : MatchTest
         Press(KeyCode.Space);
         Seconds(1);
         Near(10 * (1 - (float)System.Math.Exp(-1)), flyer.transform.position.z, 0.2f);
+        Seconds(3);
+        flyer.velocity = new Vector3(0, 5, 0);
+        Frames(1);
+        Near(5, flyer.velocity.y);
+
+        GameObject boxedIn = Make("Boxed In", new Vector3(0, 0, -40));
+        Add<Animator>(boxedIn);
+        Add<BoxCollider>(boxedIn);
+        Add<Pathfinding>(boxedIn).targetPoint = new Vector3(0, 0, -20);
+        foreach (float side in new[] { -1.5f, 1.5f })
+        {
+            Wall(new Vector3(side, 2, -40), new Vector3(1, 6, 4));
+            Wall(new Vector3(0, 2, -40 + side), new Vector3(4, 6, 1));
+        }
+        var frame = new System.Threading.Thread(() => Frames(1)) { IsBackground = true };
+        frame.Start();
+        Assert.True(frame.Join(5000), "a walker boxed in on every side hangs the frame");
     }
 }

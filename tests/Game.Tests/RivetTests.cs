@@ -75,7 +75,15 @@ public class RivetTests : MatchTest
         Assert.NotNull(panel.GetComponent<ArtificialGravity>());
         Assert.Same(panel, RivetOn(panel).GetComponent<Projectile>().rivetedObject);
 
+        Aim(m, (Human + new Vector3(-2, 0.5f, 2)));
+        Press(KeyCode.Mouse0);
+        m.human.GetComponent<PlayerScript>().LaunchRivet();
         Aim(m, (Human + West));
+        m.bot.transform.position = (Human + West) - new Vector3(0, 0.9f, 0);
+        Press(KeyCode.Mouse0);
+        Assert.True(m.bot.GetComponent<BoxCollider>().enabled);
+        Assert.Empty(Engine.Errors);
+        m.bot.transform.position = (Human + West) - new Vector3(0, 0.5f, 0);
         Press(KeyCode.Mouse0);
         GameObject hip = m.bot.GetComponent<RagdollSwitch_AI>().LimbList[0];
         Assert.True(RivetOn(hip).GetComponent<Gravity>().playerConnected);
@@ -203,8 +211,16 @@ public class RivetTests : MatchTest
         Assert.Same(first, second.GetComponent<Gravity>().attractedTo);
         Assert.True(second.GetComponent<Rigidbody>().isKinematic);
         Assert.False(block.GetComponent<ArtificialGravity>().gravityOn);
-        Seconds(3.1f);
-        Assert.All(human.Concat(new[] { first, second }), r => Assert.True(r == null));
+        AimBot(m, (Bot + North));
+        bot.LaunchRivet();
+        GameObject pending = RivetOn(block);
+        Seconds(2.1f);
+        Assert.All(human.Concat(new[] { first, second, pending }), r => Assert.True(r == null));
+        Assert.Empty(Engine.Errors);
+        bot.LaunchRivet();
+        Assert.Null(RivetOn(block).GetComponent<Gravity>().attractedTo);
+        AimBot(m, (Bot + new Vector3(-2, 0.5f, 2)));
+        bot.LaunchRivet();
     }
 
     [Fact]

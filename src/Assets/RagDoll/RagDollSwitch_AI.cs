@@ -171,12 +171,6 @@ public class RagdollSwitch_AI : MonoBehaviour
                 }
             }
 
-            if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1
-                && anim.GetCurrentAnimatorClipInfo(0)[0].clip.name == "Get_Up_Belly")
-            {
-                anim.SetBool("getup", false);
-            }
-
             if (ragdoll)
             {
                 if (RigidbodyList[0].velocity.magnitude < 1.0f)
@@ -193,6 +187,12 @@ public class RagdollSwitch_AI : MonoBehaviour
                 }
             }
         }
+
+        if (anim.enabled && anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1
+            && anim.GetCurrentAnimatorClipInfo(0)[0].clip.name == "get_up_belly")
+        {
+            anim.SetBool("getup", false);
+        }
     }
 
     public void TurnOnRagdoll(bool input)
@@ -203,6 +203,7 @@ public class RagdollSwitch_AI : MonoBehaviour
         getUpTimer = 1.0f;
         print("ragdoll");
         ragdoll = true;
+        getting_up = false;
         anim.enabled = false;
 
         foreach (Rigidbody i in RigidbodyList)
@@ -222,6 +223,7 @@ public class RagdollSwitch_AI : MonoBehaviour
         getUpTimer = 1.0f;
         print("ragdoll");
         ragdoll = true;
+        getting_up = false;
         anim.enabled = false;
 
         foreach (Rigidbody i in RigidbodyList)
@@ -242,6 +244,7 @@ public class RagdollSwitch_AI : MonoBehaviour
         getUpTimer = 1.0f;
         print("ragdoll");
         ragdoll = true;
+        getting_up = false;
         anim.enabled = false;
 
         foreach (Rigidbody i in RigidbodyList)
@@ -324,6 +327,7 @@ public class RagdollSwitch_AI : MonoBehaviour
         getting_up = true;
         lerpRatio = 1.0f;
         iterator = 0;
+        AllRotationPlaceholder.Clear();
         foreach (Transform i in AllTransformList)
         {
             AllRotationPlaceholder.Add(i.localRotation);

@@ -219,6 +219,9 @@ public class AIMovement : MonoBehaviour {
 			foreach (var component in existingComponents) {
 				component.enabled = true;
 			}
+			foreach (var component in GetComponentsInChildren<BoxCollider> ()) {
+				component.enabled = true;
+			}
 			gravity = -transform.up;
 			GetComponent<BoxCollider> ().enabled = false;
 		}

@@ -52,7 +52,7 @@ public class Pathfinding : MonoBehaviour
             } 
             if (blocked)
             {
-                while (blocked)
+                for (int turns = 0; blocked && turns < 36; turns++)
                 {
                     blockLoop = true;
                     transform.Rotate(0, 10, 0);

@@ -66,9 +66,8 @@ public class PlayerScript : MonoBehaviour
 
         if (!paused)
         {
-            if (Input.GetKeyDown(KeyCode.Mouse0))
+            if (Input.GetKeyDown(KeyCode.Mouse0) && Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hitInfo, Mathf.Infinity))
             {
-                Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hitInfo, Mathf.Infinity);
                 if (hitInfo.collider.gameObject.GetComponents<playerMovementt>().Length > 0)
                 {
                     hitInfo = RecursiveColliderFlicker();
@@ -77,8 +76,11 @@ public class PlayerScript : MonoBehaviour
                 {
                     hitInfo = RecursiveColliderFlicker();
                 }
-                dummyRivet = Instantiate(projectile, hitInfo.point, Quaternion.Euler(Camera.main.transform.eulerAngles.x, this.transform.eulerAngles.y, 0));
-                dummyRivet.GetComponent<Projectile>().AttachRivet(hitInfo.collider.gameObject, hitInfo.point, hitInfo.normal, this.gameObject);
+                if (hitInfo.collider != null)
+                {
+                    dummyRivet = Instantiate(projectile, hitInfo.point, Quaternion.Euler(Camera.main.transform.eulerAngles.x, this.transform.eulerAngles.y, 0));
+                    dummyRivet.GetComponent<Projectile>().AttachRivet(hitInfo.collider.gameObject, hitInfo.point, hitInfo.normal, this.gameObject);
+                }
             }
             if (Input.GetKeyDown(KeyCode.Mouse1) && Camera.main.cullingMask == traditionalMode && player.GetComponent<playerMovementt>().IsGrounded())
             {
@@ -106,7 +108,10 @@ public class PlayerScript : MonoBehaviour
     public void LaunchRivet()//VR controls convenience function so that external trigger can launch attack, duplicated code inside Update()
     {
 
-        Physics.Raycast(cam.transform.position, cam.transform.forward, out hitInfo, Mathf.Infinity);//shoot out a raycast
+        if (!Physics.Raycast(cam.transform.position, cam.transform.forward, out hitInfo, Mathf.Infinity))//shoot out a raycast
+        {
+            return;
+        }
 
 
 
@@ -119,7 +124,7 @@ public class PlayerScript : MonoBehaviour
     public void ProjectileHit(GameObject projectile)
     {
         offProjectiles.Add(projectile.GetComponent<Gravity>());
-        if (!shotOne)
+        if (!shotOne || previousShot == null)
         {
             previousShot = projectile;
             shotOne = true;
@@ -312,14 +317,17 @@ public class PlayerScript : MonoBehaviour
     RaycastHit RecursiveColliderFlicker()
     {
         RaycastHit hit;
-        Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, Mathf.Infinity);
+        if (!Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, Mathf.Infinity))
+        {
+            return hit;
+        }
         print(hit.collider.gameObject);
         if (hit.collider.gameObject.GetComponents<AIMovement>().Length > 0)
         {
             hit.collider.gameObject.GetComponent<AIMovement>().FlickerColliders(true);
             RaycastHit tempHit = RecursiveColliderFlicker();
             hit.collider.gameObject.GetComponent<AIMovement>().FlickerColliders(false);
-            print(tempHit.collider.gameObject);
+            print(tempHit.collider);
             return tempHit;
         }
         else if (hit.collider.gameObject.GetComponents<playerMovementt>().Length > 0)
@@ -327,7 +335,7 @@ public class PlayerScript : MonoBehaviour
             hit.collider.gameObject.GetComponent<playerMovementt>().FlickerColliders(true);
             RaycastHit tempHit = RecursiveColliderFlicker();
             hit.collider.gameObject.GetComponent<playerMovementt>().FlickerColliders(false);
-            print(tempHit.collider.gameObject);
+            print(tempHit.collider);
             return tempHit;
         }
         else

@@ -30,7 +30,7 @@ public class Flag_Face_Indicator : MonoBehaviour {
         //Divide by the same scalar as the pick-up area of the flag (IMPORTANT, ALWAYS CHANGE IF SPECIFICS OF OBJECT CHANGE)
         scaleRatio /= scalar;
         //Move UI just above camera
-        transform.Translate(camera.transform.up * (scaleRatio * 2.75f));
+        transform.Translate(camera.transform.up * (scaleRatio * 2.75f), Space.World);
         //Apply scale
         transform.localScale = new Vector3(scaleRatio, scaleRatio, scaleRatio);
     }

@@ -26,4 +26,9 @@ public class GravJump : MonoBehaviour {
         }
 
 	}
+
+    void OnCollisionEnter(Collision collision)
+    {
+        jumping = false;
+    }
 }

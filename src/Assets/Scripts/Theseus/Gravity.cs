@@ -26,8 +26,8 @@ public class Gravity : MonoBehaviour {
         rb = GetComponent<Rigidbody>();
 	}
 	
-	// Update is called once per frame
-	void Update () {
+	// FixedUpdate is called once per physics step
+	void FixedUpdate () {
 		if(attractedTo != null && mobile && on)
         {
             //Drag towards attracted to

@@ -48,7 +48,9 @@ public class PlayerScript_AI : MonoBehaviour {
 
 	public void LaunchRivet()
 	{
-		Physics.Raycast (cam.transform.position, cam.transform.forward, out hitInfo, Mathf.Infinity);
+		if (!Physics.Raycast (cam.transform.position, cam.transform.forward, out hitInfo, Mathf.Infinity)) {
+			return;
+		}
 		dummyRivet = Instantiate (projectile, hitInfo.point, Quaternion.Euler (cam.transform.eulerAngles.x, transform.eulerAngles.y, 0f));
 		print (hitInfo.collider.gameObject);
 		print (hitInfo.point);
@@ -62,7 +64,7 @@ public class PlayerScript_AI : MonoBehaviour {
 
 		offProjectiles.Add (projectile.GetComponent<Gravity> ());
 
-		if (!shotOne) {
+		if (!shotOne || previousShot == null) {
 			previousShot = projectile;
 			shotOne = true;
 		} else {
@@ -72,7 +74,7 @@ public class PlayerScript_AI : MonoBehaviour {
 			previousShot.GetComponent<Gravity> ().attractedTo = projectile;
 
 			if (projectile.GetComponent<Gravity> ().mobile == true) {
-				foreach (FixedJoint x in projectile.GetComponent<Projectile_AI> ().rivetedObject.GetComponents<FixedJoint>()) {
+				foreach (FixedJoint x in projectile.GetComponent<Projectile_AI> ().rivetedObject.GetComponentsInChildren<FixedJoint>()) {
 					if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
 						if (x.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
 							projectile.GetComponent<Projectile_AI> ().TurnOnDestroy ();
@@ -88,7 +90,7 @@ public class PlayerScript_AI : MonoBehaviour {
 			}
 
 			if (previousShotScript.mobile == true) {
-				foreach (FixedJoint x in previousShot.GetComponent<Projectile_AI> ().rivetedObject.GetComponents<FixedJoint>()) {
+				foreach (FixedJoint x in previousShot.GetComponent<Projectile_AI> ().rivetedObject.GetComponentsInChildren<FixedJoint>()) {
 					if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
 						if (x.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
 							previousShot.GetComponent<Projectile_AI> ().TurnOnDestroy ();
@@ -195,7 +197,7 @@ public class PlayerScript_AI : MonoBehaviour {
 	
 	public void DestroyRivetsOnRivetedObject(GameObject input)
 	{
-		foreach (FixedJoint x in input.GetComponents<FixedJoint>()) {
+		foreach (FixedJoint x in input.GetComponentsInChildren<FixedJoint>()) {
 			if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
 				x.connectedBody.gameObject.GetComponent<Projectile> ().DestroyThis ();
 			} else if (x.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {

@@ -31,18 +31,20 @@ public class Projectile_AI : MonoBehaviour {
 	
 	public void DestroyThis()
 	{
-		dummyObject = GetComponent<Gravity> ().attractedTo.GetComponent<Projectile_AI> ().rivetedObject;
-		foreach (FixedJoint x in dummyObject.GetComponents<FixedJoint>()) {
-			if (x.connectedBody.gameObject == GetComponent<Gravity> ().attractedTo) {
-				DestroyImmediate (x);					
+		if (GetComponent<Gravity> ().attractedTo != null) {
+			dummyObject = GetComponent<Gravity> ().attractedTo.GetComponent<Projectile_AI> ().rivetedObject;
+			foreach (FixedJoint x in dummyObject.GetComponentsInChildren<FixedJoint>()) {
+				if (x.connectedBody.gameObject == GetComponent<Gravity> ().attractedTo) {
+					DestroyImmediate (x);					
+				}
 			}
+			if (dummyObject.GetComponents<ArtificialGravity> ().Length > 0 && dummyObject.GetComponents<FixedJoint> ().Length == 0) {
+				dummyObject.GetComponent<ArtificialGravity> ().gravityOn = true;
+			}
+			Destroy (GetComponent<Gravity> ().attractedTo);
 		}
-		if (dummyObject.GetComponents<ArtificialGravity> ().Length > 0 && dummyObject.GetComponents<FixedJoint> ().Length == 0) {
-			dummyObject.GetComponent<ArtificialGravity> ().gravityOn = true;
-		}
-		Destroy (GetComponent<Gravity> ().attractedTo);
 		
-		foreach (FixedJoint x in rivetedObject.GetComponents<FixedJoint>()) {
+		foreach (FixedJoint x in rivetedObject.GetComponentsInChildren<FixedJoint>()) {
 			if (x.connectedBody.gameObject == gameObject) {
 				Destroy (x);					
 			}
@@ -69,7 +71,7 @@ public class Projectile_AI : MonoBehaviour {
 				{
 					gameObject.transform.position = hitInfo.point;
 					gameObject.transform.rotation = Quaternion.LookRotation(hitInfo.normal);
-					gameObject.transform.Translate((-0.02f)*gameObject.transform.forward);
+					gameObject.transform.Translate((-0.02f)*gameObject.transform.forward, Space.World);
 					
 					dummyObject.AddComponent<FixedJoint>();
 					
@@ -100,7 +102,7 @@ public class Projectile_AI : MonoBehaviour {
 					
 					gameObject.transform.position = hitInfo.point;
 					gameObject.transform.rotation = Quaternion.LookRotation(hitInfo.normal);
-					gameObject.transform.Translate((-0.02f)*gameObject.transform.forward);
+					gameObject.transform.Translate((-0.02f)*gameObject.transform.forward, Space.World);
 					
 					rivetedObject = dummyObject;
 					
@@ -141,7 +143,7 @@ public class Projectile_AI : MonoBehaviour {
 					gameObject.transform.position = point;
 
 					gameObject.transform.rotation = Quaternion.LookRotation(normal);
-					gameObject.transform.Translate((-0.5f)*0.04f*gameObject.transform.forward);
+					gameObject.transform.Translate((-0.5f)*0.04f*gameObject.transform.forward, Space.World);
 					
 					target.AddComponent<FixedJoint>();
 					
@@ -180,7 +182,7 @@ public class Projectile_AI : MonoBehaviour {
 					gameObject.transform.position = point;
 					
 					gameObject.transform.rotation = Quaternion.LookRotation(normal);
-					gameObject.transform.Translate((-0.5f)*0.04f*gameObject.transform.forward);
+					gameObject.transform.Translate((-0.5f)*0.04f*gameObject.transform.forward, Space.World);
 					
 					rivetedObject = target;
 					

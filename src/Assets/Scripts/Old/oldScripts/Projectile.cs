@@ -46,19 +46,22 @@ public class Projectile : MonoBehaviour
     }
 
     public void DestroyThis() {
-        dummyObject = GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject;
-        foreach (FixedJoint joint in dummyObject.GetComponents<FixedJoint>())
+        if (GetComponent<Gravity>().attractedTo != null)
         {
-            if (joint.connectedBody.gameObject == GetComponent<Gravity>().attractedTo)
+            dummyObject = GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject;
+            foreach (FixedJoint joint in dummyObject.GetComponents<FixedJoint>())
             {
-                DestroyImmediate(joint);
+                if (joint.connectedBody.gameObject == GetComponent<Gravity>().attractedTo)
+                {
+                    DestroyImmediate(joint);
+                }
             }
+            if (dummyObject.GetComponents<ArtificialGravity>().Length > 0 && dummyObject.GetComponents<FixedJoint>().Length == 0)
+            {
+                dummyObject.GetComponent<ArtificialGravity>().gravityOn = true;
+            }
+            Destroy(GetComponent<Gravity>().attractedTo);
         }
-        if (dummyObject.GetComponents<ArtificialGravity>().Length > 0 && dummyObject.GetComponents<FixedJoint>().Length == 0)
-        {
-            dummyObject.GetComponent<ArtificialGravity>().gravityOn = true;
-        }
-        Destroy(GetComponent<Gravity>().attractedTo);
         foreach (FixedJoint joint in rivetedObject.GetComponents<FixedJoint>()) {
             if (joint.connectedBody.gameObject == gameObject)
             {
@@ -87,7 +90,7 @@ public class Projectile : MonoBehaviour
                 {
                     gameObject.transform.position = hitInfo.point;
                     gameObject.transform.rotation = Quaternion.LookRotation(hitInfo.normal);
-                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward);
+                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward, Space.World);
                     dummyObject.AddComponent<FixedJoint>();
                     dummyObject.GetComponents<FixedJoint>()[dummyObject.GetComponents<FixedJoint>().Length - 1].connectedBody = rb;
                     gameObject.GetComponent<Gravity>().mobile = true;
@@ -108,7 +111,7 @@ public class Projectile : MonoBehaviour
                     connected = true;
                     gameObject.transform.position = hitInfo.point;
                     gameObject.transform.rotation = Quaternion.LookRotation(hitInfo.normal);
-                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward);
+                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward, Space.World);
                     rivetedObject = dummyObject;
                     player.GetComponent<PlayerScript>().ProjectileHit(gameObject);
                 }
@@ -153,7 +156,7 @@ public class Projectile : MonoBehaviour
                 {
                     gameObject.transform.position = point;
                     gameObject.transform.rotation = Quaternion.LookRotation(normal);
-                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward);
+                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward, Space.World);
                     target.AddComponent<FixedJoint>();
                     target.GetComponents<FixedJoint>()[target.GetComponents<FixedJoint>().Length - 1].connectedBody = rb;
                     gameObject.GetComponent<Gravity>().mobile = true;
@@ -182,7 +185,7 @@ public class Projectile : MonoBehaviour
 
                     gameObject.transform.position = point;
                     gameObject.transform.rotation = Quaternion.LookRotation(normal);
-                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward);
+                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward, Space.World);
                     rivetedObject = target;
                     if (rivetedObject.GetComponents<Rigidbody>().Length == 0) {
                         rivetedObject.AddComponent<Rigidbody>();
@@ -219,7 +222,7 @@ public class Projectile : MonoBehaviour
                     connected = true;
                     gameObject.transform.position = point;
                     gameObject.transform.rotation = Quaternion.LookRotation(normal);
-                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward);
+                    gameObject.transform.Translate(-0.02f * gameObject.transform.forward, Space.World);
                     rivetedObject = target;
                     player.GetComponent<PlayerScript>().ProjectileHit(gameObject);
                     if (rivetedObject != null)

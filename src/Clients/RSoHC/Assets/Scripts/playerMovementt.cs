@@ -119,12 +119,15 @@ public class playerMovementt : MonoBehaviour
                         }
                         if (headClamp + 2.0f * Input.GetAxis("Mouse Y") > 80.0f) { //Clamp to 80 degrees for both up and down
                             targetRotationY = Quaternion.Euler(-80, targetRotationY.eulerAngles.y, targetRotationY.eulerAngles.z);
+                            headClamp = 80.0f;
                         }
                         else if (headClamp + 2.0f * Input.GetAxis("Mouse Y") < -80.0f) {
                             targetRotationY = Quaternion.Euler(80, targetRotationY.eulerAngles.y, targetRotationY.eulerAngles.z);
+                            headClamp = -80.0f;
                         }
                         else {
                             targetRotationY *= Quaternion.Euler(2.0f * -Input.GetAxis("Mouse Y"), 0, 0); //Change rotation target of the head if we are within the clamping distance.
+                            headClamp += 2.0f * Input.GetAxis("Mouse Y");
                         }
 
                         rb.angularVelocity = Vector3.zero; //Set the angular velocity to zero
@@ -262,8 +265,8 @@ public class playerMovementt : MonoBehaviour
 
                             }
                         }
-                        else if (Input.GetKeyDown(KeyCode.Space))
-                        { //If it's a release build, jump on the space bar
+                        else if (Input.GetKeyDown(KeyCode.Space) && grounded && !jumping)
+                        { //If it's a release build, jump on the space bar when grounded and not already jumping
                             Jump();
 
                         }

@@ -150,11 +150,6 @@ public class RagdollSwitchTest : MonoBehaviour
                     }
 
                 }
-                if (anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1 && anim.GetCurrentAnimatorClipInfo(0)[0].clip.name == "Get_Up_Belly")
-                {
-
-                    anim.SetBool("getup", false);
-                }
                 if (ragdoll)
                 {
                     print(getUpTimer);
@@ -173,6 +168,11 @@ public class RagdollSwitchTest : MonoBehaviour
                     }
                 }
             }
+            if (anim.enabled && anim.GetCurrentAnimatorStateInfo(0).normalizedTime > 1 && anim.GetCurrentAnimatorClipInfo(0)[0].clip.name == "get_up_belly")
+            {
+
+                anim.SetBool("getup", false);
+            }
         }
         
     }
@@ -186,6 +186,7 @@ public class RagdollSwitchTest : MonoBehaviour
         getUpTimer = 1;
         print("ragdoll");
         ragdoll = true;
+        getting_up = false;
         anim.enabled = false;
         foreach (Rigidbody rigidbody in RigidbodyList)
         {
@@ -203,11 +204,12 @@ public class RagdollSwitchTest : MonoBehaviour
         getUpTimer = 1;
         print("ragdoll");
         ragdoll = true;
+        getting_up = false;
         anim.enabled = false;
         foreach (Rigidbody rigidbody in RigidbodyList)
         {
             rigidbody.isKinematic = false;
-            rigidbody.GetComponent<ArtificialGravity>().enabled = input;
+            rigidbody.GetComponent<ArtificialGravity>().gravityOn = input;
             rigidbody.velocity = Vector3.zero;
         }
         collidingBody.AddForce(acceleration, ForceMode.Impulse);
@@ -245,6 +247,7 @@ public class RagdollSwitchTest : MonoBehaviour
         getUpTimer = 1;
         print("ragdoll");
         ragdoll = true;
+        getting_up = false;
         anim.enabled = false;
         foreach (Rigidbody rigidbody in RigidbodyList)
         {
@@ -300,6 +303,7 @@ public class RagdollSwitchTest : MonoBehaviour
 
         lerpRatio = 1.0f;
         iterator = 0;
+        AllRotationPlaceholder.Clear();
         foreach (var Transform in AllTransformList) {
             AllRotationPlaceholder.Add(Transform.localRotation);
 
