@@ -285,6 +285,7 @@ public class Control : MonoBehaviour
 
                 pauseMenus[0].SetActive(true);
                 currentMenuState = MenuState.BasePauseMenu;
+                ActivateSelectedBaseObject(baseMenuList[0]);
 
                 print("UpdatePause");
                 print(paused);
@@ -537,6 +538,7 @@ public class Control : MonoBehaviour
         currentMenuState = (MenuState)System.Enum.Parse(typeof(MenuState), input);
         print((int)currentMenuState);
         pauseMenus[(int)(currentMenuState)].SetActive(true);
+        currentMenuItem = 0;
 
         switch (currentMenuState)
         {

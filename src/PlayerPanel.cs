@@ -61,13 +61,13 @@ public class PlayerPanel : MonoBehaviour {
 
             while (parseString.Length > 0) {
 
-                if (acceptableStrings.Contains(parseString.Substring(0))) {
-                    print(parseString.Substring(0));
-                    nameTyperComponent.AddKey(parseString.Substring(0).ToUpper());
-                    nameTyperComponent.ActivateKey(parseString.Substring(0).ToUpper());
-                    parseString = string.Empty;
+                if (acceptableStrings.Contains(parseString.Substring(0, 1))) {
+                    print(parseString.Substring(0, 1));
+                    nameTyperComponent.AddKey(parseString.Substring(0, 1).ToUpper());
+                    nameTyperComponent.ActivateKey(parseString.Substring(0, 1).ToUpper());
+                    parseString = parseString.Substring(1);
                 } else {
-                    parseString = string.Empty;
+                    parseString = parseString.Substring(1);
                 }
             }
             if (Input.GetKeyDown(KeyCode.Backspace)) {

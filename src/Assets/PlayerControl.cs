@@ -111,7 +111,7 @@ public class PlayerControl : MonoBehaviour {
             }
         }
         if (sceneSwitch) {
-            sceneSwitchController = GameObject.FindGameObjectWithTag("SceneInputContainer").GetComponent<SceneSwitchControl>();
+            sceneSwitchController = GameObject.FindGameObjectWithTag("SceneInputContainer")?.GetComponent<SceneSwitchControl>();
             if (sceneSwitchController != null) {
                 sceneSwitchController.used = true;
                 if (sceneSwitchController.targetScore > 0) {
@@ -261,7 +261,7 @@ public class PlayerControl : MonoBehaviour {
                                 foreach(ArtificialGravity ag in g.GetComponentsInChildren<ArtificialGravity>()) {
                                     ag.enabled = false;
                                 }
-                                g.transform.position = victoryScreenPlacementPoint + new Vector3(6 / playerList.Count, 0, 0) + new Vector3(12 * iterator / playerList.Count, 0, 0);
+                                g.transform.position = victoryScreenPlacementPoint + new Vector3(6f / playerList.Count, 0, 0) + new Vector3(12f * iterator / playerList.Count, 0, 0);
                                 g.transform.rotation = Quaternion.Euler(0, 180, 0);
                                 iterator ++;  
                             }

@@ -20,9 +20,12 @@ public class TEST_DrawnToScrapper : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        foreach (Rigidbody i in collision.gameObject.GetComponentInParent<Wall>().gameObject.GetComponentsInChildren<Rigidbody>())
+        if (collision.gameObject.GetComponentInParent<Wall>() != null)
         {
-            i.constraints = RigidbodyConstraints.None;
+            foreach (Rigidbody i in collision.gameObject.GetComponentInParent<Wall>().gameObject.GetComponentsInChildren<Rigidbody>())
+            {
+                i.constraints = RigidbodyConstraints.None;
+            }
         }
     }
 }

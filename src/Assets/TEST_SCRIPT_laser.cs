@@ -17,7 +17,7 @@ public class TEST_SCRIPT_laser : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        Physics.Raycast(transform.position, transform.forward, out hitInfo);
+        laser.SetActive(Physics.Raycast(transform.position, transform.forward, out hitInfo));
         laser.transform.position = transform.position + transform.forward * hitInfo.distance / 2.0f;
         laser.transform.rotation = transform.rotation;
         laser.transform.localScale = new Vector3(0.1f, 0.1f, hitInfo.distance);

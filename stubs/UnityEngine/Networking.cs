@@ -38,6 +38,7 @@ namespace UnityEngine.Networking
         public static void Spawn(GameObject obj)
         {
             NetworkIdentity id = obj.GetComponent<NetworkIdentity>() ?? obj.AddComponent<NetworkIdentity>();
+            if (id.spawned) return;
             id.netId = new NetworkInstanceId { Value = ++Engine.lastNetId };
             id.spawned = true;
             NetworkBehaviour[] behaviours = obj.GetComponents<NetworkBehaviour>();

@@ -21,7 +21,10 @@ public class LobbyTests : SceneTest
         Add<PlayerInfoUpdate>(panel);
         Scenes.Text("Label", panel.transform);
         lobby.panelPrefab = Engine.Prefab(panel);
-        Add<LobbyInstantiate>(Make("Host")).lobbyMenu = menu;
+        GameObject host = Make("Host");
+        Add<NetworkIdentity>(host);
+        Add<LobbyInstantiate>(host).lobbyMenu = menu;
+        NetworkServer.Spawn(host);
         LobbyManager manager = Add<LobbyManager>(Make("Manager"));
         manager.lobbyMenu = Make("Game Menu");
         Frames(1);

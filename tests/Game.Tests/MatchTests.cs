@@ -166,5 +166,9 @@ public class MatchTests : MatchTest
         Assert.Equal("11:00", Clock(timer.timerDigits.Select(d => d.GetComponent<Image>()).ToList()));
         Seconds(2);
         Assert.Equal("10:58", Clock(timer.timerDigits.Select(d => d.GetComponent<Image>()).ToList()));
+        timer.timer = 0.5f;
+        Seconds(3);
+        Assert.Equal("00:00", Clock(timer.timerDigits.Select(d => d.GetComponent<Image>()).ToList()));
+        Assert.Empty(Engine.Errors);
     }
 }

@@ -75,6 +75,14 @@ public class PauseTests : MatchTest
         Assert.True(m.pauseMenus[1].activeSelf);
         Assert.Equal(Grey, m.keyMenu[0].GetComponent<Image>().color);
         Assert.Equal(Grey, m.keyMenu[0].side.GetComponent<Image>().color);
+        Press(KeyCode.DownArrow);
+        Press(KeyCode.Escape);
+        Press(KeyCode.Escape);
+        Press(KeyCode.DownArrow);
+        Assert.Equal(new[] { false, true, false }, m.baseMenu.Select(i => i.arrow.activeSelf));
+        m.control.ChangeMenu("KeyConfigMenu");
+        Press(KeyCode.DownArrow);
+        Assert.Equal(new[] { Color.white, Grey }, m.keyMenu.Select(i => i.GetComponent<Image>().color));
 
         Press(KeyCode.Escape);
         Press(KeyCode.Escape);

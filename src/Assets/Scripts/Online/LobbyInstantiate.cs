@@ -6,7 +6,9 @@ public class LobbyInstantiate : NetworkBehaviour {
 	int playerCount;
 	// Use this for initialization
 	void Start () {
-		NetworkServer.Spawn(lobbyMenu);
+		if (isServer) {
+			NetworkServer.Spawn(lobbyMenu);
+		}
 
 	}
 	

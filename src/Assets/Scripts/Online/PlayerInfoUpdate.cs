@@ -24,6 +24,7 @@ public class PlayerInfoUpdate : NetworkBehaviour {
 
 	}
 	void OnNameChange(string input){
+		name = input;
 		print ("OnNameChange");
 		GetComponentInChildren<Text> ().text = input;
 	}
@@ -32,6 +33,7 @@ public class PlayerInfoUpdate : NetworkBehaviour {
 		anchorOffsetMax = input;
 	}
 	void OnPositionChange(Vector2 input){
+		anchorOffsetMax = input;
 		GetComponent<RectTransform> ().anchorMax = input;
 		GetComponent<RectTransform> ().anchorMin = new Vector2 (0.1f, input.y - 0.1f);
 		GetComponent<RectTransform>().offsetMax = Vector2.zero;
@@ -43,6 +45,7 @@ public class PlayerInfoUpdate : NetworkBehaviour {
 
 	}
 	void OnParentChange(NetworkInstanceId input){
+		parentId = input;
 		print ("OnParentChange" + GetComponentInChildren<Text>().text);
 		transform.SetParent (ClientScene.FindLocalObject (input).transform);
 	}

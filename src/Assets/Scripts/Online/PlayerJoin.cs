@@ -15,7 +15,7 @@ public class PlayerJoin : NetworkBehaviour {
 	void Update () {
 		
 	}
-	void OnStartServer(){
+	public override void OnStartServer(){
 
 
 	}

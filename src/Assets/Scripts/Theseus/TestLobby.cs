@@ -13,7 +13,7 @@ public class TestLobby : NetworkBehaviour {
 	void Update () {
 		
 	}
-    void OnStartServer()
+    public override void OnStartServer()
     {
         NetworkServer.Spawn(gameObject);
     }

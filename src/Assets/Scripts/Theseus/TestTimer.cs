@@ -26,6 +26,11 @@ public class TestTimer : MonoBehaviour {
 
         //Lower timer
         timer -= Time.deltaTime;
+        //Hold at 00:00 once the countdown is over
+        if (timer < -1)
+        {
+            timer = -1;
+        }
 
         //Get current minutes
         minutes = (int)(timer + 1) / 60;

@@ -59,7 +59,7 @@ public class TreasureTroveChoreography : MonoBehaviour {
 
             //This is the spawn point (and second turned cube)
             case 1:
-                if (Input.GetKeyDown(KeyCode.Space))
+                if (Input.GetKeyDown(KeyCode.Space) && cubeIterator < cubes.Count)
                 {
                     //Turns on a new cube whenever the key is pressed
                     cubes[cubeIterator].SetActive(true);
@@ -142,6 +142,7 @@ public class TreasureTroveChoreography : MonoBehaviour {
                     pose1.SetActive(false);
                     pose2.SetActive(true);
                     pose3.SetActive(true);
+                    stage++;
                 }
                 break;
 

@@ -11,8 +11,9 @@ public class UIArrange : MonoBehaviour {
 
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.M))
+        if (Input.GetKeyDown(KeyCode.M) && playerNamesList.Count > 0)
         {
+            random = Random.Range(0, playerNamesList.Count);
             TestRearrange();
             dummyGameObject = Instantiate(eventArrangeExemplar);
             dummyGameObject.transform.SetParent(transform);
@@ -46,7 +47,7 @@ public class UIArrange : MonoBehaviour {
         foreach (EventArrange script in GetComponentsInChildren<EventArrange>())
         {
             dummyRectTransform = script.gameObject.GetComponent<RectTransform>();
-            dummyRectTransform.anchoredPosition = new Vector2(dummyRectTransform.anchoredPosition.x - 100, dummyRectTransform.anchoredPosition.y);
+            dummyRectTransform.anchoredPosition = new Vector2(dummyRectTransform.anchoredPosition.x - offset, dummyRectTransform.anchoredPosition.y);
         }
     }
 

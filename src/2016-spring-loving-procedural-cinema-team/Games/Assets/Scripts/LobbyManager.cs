@@ -7,7 +7,10 @@ public class LobbyManager : NetworkBehaviour
 	int playerCount;
 	void Start () 
 	{
-		NetworkServer.Spawn(lobbyMenu);
+		if (isServer)
+		{
+			NetworkServer.Spawn(lobbyMenu);
+		}
 	}
 
 

@@ -11,6 +11,6 @@ public class TEST_Cube_Move : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        gameObject.transform.Translate((transform.right * Input.GetAxis("Horizontal") + transform.forward * Input.GetAxis("Vertical")) * Time.deltaTime);
+        gameObject.transform.Translate((transform.right * Input.GetAxis("Horizontal") + transform.forward * Input.GetAxis("Vertical")) * Time.deltaTime, Space.World);
     }
 }
