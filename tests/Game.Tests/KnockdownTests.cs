@@ -33,6 +33,10 @@ public class KnockdownTests : MatchTest
         GameObject partner = Object.Instantiate(rivet);
         rivet.GetComponent<Gravity>().attractedTo = partner;
         partner.GetComponent<Projectile>().rivetedObject = m.cube;
+        GameObject botRivet = Object.Instantiate(m.bot.GetComponent<PlayerScript_AI>().projectile);
+        GameObject botPartner = Object.Instantiate(botRivet);
+        botRivet.GetComponent<Gravity>().attractedTo = botPartner;
+        Add<FixedJoint>(hip).connectedBody = botRivet.GetComponent<Rigidbody>();
         Add<FixedJoint>(hip).connectedBody = rivet.GetComponent<Rigidbody>();
         Rigidbody hipBody = hip.GetComponent<Rigidbody>();
         Animator anim = m.human.GetComponent<Animator>();
@@ -45,7 +49,7 @@ public class KnockdownTests : MatchTest
         Frames(1);
         Near(hip.transform.position + new Vector3(0, 4, 0) - m.human.transform.forward, Camera.main.transform.position);
         Seconds(2);
-        Assert.True(rivet == null && partner == null);
+        Assert.True(rivet == null && partner == null && botRivet == null && botPartner == null);
         Assert.Empty(hip.GetComponents<FixedJoint>());
 
         hipBody.velocity = Vector3.zero;
@@ -73,6 +77,8 @@ public class KnockdownTests : MatchTest
         Countdown();
         RagdollSwitch_AI ragdoll = m.bot.GetComponent<RagdollSwitch_AI>();
         GameObject hip = ragdoll.LimbList[0];
+        GameObject unpaired = Object.Instantiate(m.human.GetComponent<PlayerScript>().projectile);
+        Add<FixedJoint>(hip).connectedBody = unpaired.GetComponent<Rigidbody>();
         ragdoll.TurnOnRagdollLaunch(new Vector3(-3, 0, 0), m.bot.GetComponent<Rigidbody>(), true);
         Assert.Equal(RagdollSwitch_AI.CurrentMode.ragdoll, ragdoll.mode);
         Assert.Equal(AIMovement.CurrentMode.ragdoll, m.bot.GetComponent<AIMovement>().mode);
@@ -91,6 +97,7 @@ public class KnockdownTests : MatchTest
         Assert.True(m.bot.GetComponent<JumpFinding>().enabled);
         Assert.Equal(RagdollSwitch_AI.CurrentMode.controller, ragdoll.mode);
         Assert.True(hip.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(unpaired == null);
         Assert.True(m.bot.GetComponent<Animator>().GetBool("getup"));
         Seconds(1);
         Assert.False(m.bot.GetComponent<Animator>().GetBool("getup"));

@@ -271,7 +271,8 @@ public class RagdollSwitch_AI : MonoBehaviour
             }
             if (i.connectedBody)
             {
-                if (i.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>())
+                if (i.connectedBody.GetComponent<Gravity>().attractedTo && i.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>()
+                    && i.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>())
                 {
                 }
                 Destroy(i.connectedBody.GetComponent<Gravity>().attractedTo);

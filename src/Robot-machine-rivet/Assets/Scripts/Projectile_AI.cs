@@ -161,7 +161,10 @@ public class Projectile_AI : MonoBehaviour {
 					{
 						GetComponent<Gravity>().playerConnected = true;
 						print (GetComponent<Gravity>().playerConnected);
-						rivetedObject = target.GetComponentInParent<RagdollSwitchTest>().gameObject;
+						if (target.GetComponentInParent<RagdollSwitchTest>() != null)
+						{
+							rivetedObject = target.GetComponentInParent<RagdollSwitchTest>().gameObject;
+						}
 					}
 					
 					player.GetComponent<PlayerScript_AI> ().ProjectileHit (gameObject);

@@ -225,7 +225,8 @@ public class RagdollSwitchTest : MonoBehaviour
             }
             if (Fjoint.connectedBody)
             {
-                if (Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>())
+                if (Fjoint.connectedBody.GetComponent<Gravity>().attractedTo && Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>()
+                    && Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>())
                 {
 
                 }
@@ -269,7 +270,8 @@ public class RagdollSwitchTest : MonoBehaviour
         foreach (FixedJoint Fjoint in gameObject.GetComponentsInChildren<FixedJoint>()) {
             if (Fjoint.connectedBody)
             {
-                if (Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>())
+                if (Fjoint.connectedBody.GetComponent<Gravity>().attractedTo && Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>()
+                    && Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>())
                 {
                     Fjoint.connectedBody.GetComponent<Gravity>().attractedTo.GetComponent<Projectile>().rivetedObject.GetComponent<Rigidbody>().useGravity = true;
                 }
