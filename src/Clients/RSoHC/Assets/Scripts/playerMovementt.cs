@@ -266,7 +266,7 @@ public class playerMovementt : MonoBehaviour
                             }
                         }
                         else if (Input.GetKeyDown(KeyCode.Space) && grounded && !jumping)
-                        { //If it's a release build, jump on the space bar when grounded and not already jumping
+                        { //If it's a release build, jump on the space bar
                             Jump();
 
                         }
