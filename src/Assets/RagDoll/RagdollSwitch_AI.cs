@@ -17,7 +17,7 @@ public class RagdollSwitch_AI : MonoBehaviour
         back
     }
 
-    GetUpPhase currentPhase = new GetUpPhase();
+    GetUpPhase currentPhase;
 
     public List<GameObject> AllLimbList;
     public List<GameObject> LimbList;

@@ -143,7 +143,7 @@ public class Projectile_AI : MonoBehaviour {
 					gameObject.transform.position = point;
 
 					gameObject.transform.rotation = Quaternion.LookRotation(normal);
-					gameObject.transform.Translate((-0.5f)*0.04f*gameObject.transform.forward, Space.World);
+					gameObject.transform.Translate((-0.02f)*gameObject.transform.forward, Space.World);
 					
 					target.AddComponent<FixedJoint>();
 					
@@ -185,7 +185,7 @@ public class Projectile_AI : MonoBehaviour {
 					gameObject.transform.position = point;
 					
 					gameObject.transform.rotation = Quaternion.LookRotation(normal);
-					gameObject.transform.Translate((-0.5f)*0.04f*gameObject.transform.forward, Space.World);
+					gameObject.transform.Translate((-0.02f)*gameObject.transform.forward, Space.World);
 					
 					rivetedObject = target;
 					

@@ -24,7 +24,7 @@ public class Projectile : MonoBehaviour
     {
         if (!connected)
         {
-            Physics.Raycast(transform.position, rb.velocity.normalized, out hitInfo, rb.velocity.magnitude, 0b100000000000, QueryTriggerInteraction.Collide);
+            Physics.Raycast(transform.position, rb.velocity.normalized, out hitInfo, rb.velocity.magnitude, 1 << 11, QueryTriggerInteraction.Collide);
             if (hitInfo.collider != null) {
                 print(hitInfo.collider.gameObject);
                 InteractableTriggerHit(hitInfo);
