@@ -74,14 +74,14 @@ public class PlayerScript_AI : MonoBehaviour {
 			previousShot.GetComponent<Gravity> ().attractedTo = projectile;
 
 			if (projectile.GetComponent<Gravity> ().mobile == true) {
-				foreach (FixedJoint x in projectile.GetComponent<Projectile_AI> ().rivetedObject.GetComponentsInChildren<FixedJoint>()) {
-					if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
-						if (x.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
+				foreach (FixedJoint joint in projectile.GetComponent<Projectile_AI> ().rivetedObject.GetComponentsInChildren<FixedJoint>()) {
+					if (joint.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
+						if (joint.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
 							projectile.GetComponent<Projectile_AI> ().TurnOnDestroy ();
 							break;
 						}
-					} else if (x.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
-						if (x.connectedBody.gameObject.GetComponent<Projectile_AI> ().player != this.gameObject) {
+					} else if (joint.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
+						if (joint.connectedBody.gameObject.GetComponent<Projectile_AI> ().player != this.gameObject) {
 							projectile.GetComponent<Projectile_AI> ().TurnOnDestroy ();
 							break;
 						}
@@ -90,14 +90,14 @@ public class PlayerScript_AI : MonoBehaviour {
 			}
 
 			if (previousShotScript.mobile == true) {
-				foreach (FixedJoint x in previousShot.GetComponent<Projectile_AI> ().rivetedObject.GetComponentsInChildren<FixedJoint>()) {
-					if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
-						if (x.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
+				foreach (FixedJoint joint in previousShot.GetComponent<Projectile_AI> ().rivetedObject.GetComponentsInChildren<FixedJoint>()) {
+					if (joint.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
+						if (joint.connectedBody.gameObject.GetComponent<Projectile> ().player != this.gameObject) {
 							previousShot.GetComponent<Projectile_AI> ().TurnOnDestroy ();
 							break;
 						}
-					} else if (x.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
-						if (x.connectedBody.gameObject.GetComponent<Projectile_AI> ().player != this.gameObject) {
+					} else if (joint.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
+						if (joint.connectedBody.gameObject.GetComponent<Projectile_AI> ().player != this.gameObject) {
 							previousShot.GetComponent<Projectile_AI> ().TurnOnDestroy ();
 							break;
 						}
@@ -197,11 +197,11 @@ public class PlayerScript_AI : MonoBehaviour {
 	
 	public void DestroyRivetsOnRivetedObject(GameObject input)
 	{
-		foreach (FixedJoint x in input.GetComponentsInChildren<FixedJoint>()) {
-			if (x.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
-				x.connectedBody.gameObject.GetComponent<Projectile> ().DestroyThis ();
-			} else if (x.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
-				x.connectedBody.gameObject.GetComponent<Projectile_AI> ().DestroyThis ();
+		foreach (FixedJoint joint in input.GetComponentsInChildren<FixedJoint>()) {
+			if (joint.connectedBody.gameObject.GetComponents<Projectile> ().Length > 0) {
+				joint.connectedBody.gameObject.GetComponent<Projectile> ().DestroyThis ();
+			} else if (joint.connectedBody.gameObject.GetComponents<Projectile_AI> ().Length > 0) {
+				joint.connectedBody.gameObject.GetComponent<Projectile_AI> ().DestroyThis ();
 			}
 		}
 		

@@ -33,9 +33,9 @@ public class Projectile_AI : MonoBehaviour {
 	{
 		if (GetComponent<Gravity> ().attractedTo != null) {
 			dummyObject = GetComponent<Gravity> ().attractedTo.GetComponent<Projectile_AI> ().rivetedObject;
-			foreach (FixedJoint x in dummyObject.GetComponentsInChildren<FixedJoint>()) {
-				if (x.connectedBody.gameObject == GetComponent<Gravity> ().attractedTo) {
-					DestroyImmediate (x);					
+			foreach (FixedJoint joint in dummyObject.GetComponentsInChildren<FixedJoint>()) {
+				if (joint.connectedBody.gameObject == GetComponent<Gravity> ().attractedTo) {
+					DestroyImmediate (joint);					
 				}
 			}
 			if (dummyObject.GetComponents<ArtificialGravity> ().Length > 0 && dummyObject.GetComponents<FixedJoint> ().Length == 0) {
@@ -44,9 +44,9 @@ public class Projectile_AI : MonoBehaviour {
 			Destroy (GetComponent<Gravity> ().attractedTo);
 		}
 		
-		foreach (FixedJoint x in rivetedObject.GetComponentsInChildren<FixedJoint>()) {
-			if (x.connectedBody.gameObject == gameObject) {
-				Destroy (x);					
+		foreach (FixedJoint joint in rivetedObject.GetComponentsInChildren<FixedJoint>()) {
+			if (joint.connectedBody.gameObject == gameObject) {
+				Destroy (joint);					
 			}
 		}
 		

@@ -94,11 +94,11 @@ public class RagdollSwitchTest : MonoBehaviour
                         {
                             lerpRatio = 0;
                         }
-                        foreach (var Transform in AllTransformList)
+                        foreach (var limb in AllTransformList)
                         {
                             if (iterator > 0)
                             {
-                                Transform.localRotation = Quaternion.Slerp(RotationSet[iterator], AllRotationPlaceholder[iterator], lerpRatio);
+                                limb.localRotation = Quaternion.Slerp(RotationSet[iterator], AllRotationPlaceholder[iterator], lerpRatio);
                                 
                             }
                             iterator++;
@@ -127,9 +127,9 @@ public class RagdollSwitchTest : MonoBehaviour
                         {
                             lerpRatio = 0;
                         }
-                        foreach (var Transform in AllTransformList)
+                        foreach (var limb in AllTransformList)
                         {
-                            Transform.localRotation = Quaternion.Slerp(GetUpBackRotationSet[iterator], AllRotationPlaceholder[iterator], lerpRatio);
+                            limb.localRotation = Quaternion.Slerp(GetUpBackRotationSet[iterator], AllRotationPlaceholder[iterator], lerpRatio);
                             iterator++;
 
                         }
@@ -306,8 +306,8 @@ public class RagdollSwitchTest : MonoBehaviour
         lerpRatio = 1.0f;
         iterator = 0;
         AllRotationPlaceholder.Clear();
-        foreach (var Transform in AllTransformList) {
-            AllRotationPlaceholder.Add(Transform.localRotation);
+        foreach (var limb in AllTransformList) {
+            AllRotationPlaceholder.Add(limb.localRotation);
 
         }
     }

@@ -7,13 +7,13 @@ using UnityEngine;
         // Use this for initialization
         void Start () {
 
-            foreach (CapsuleCollider us in GetComponentsInChildren<CapsuleCollider>())
+            foreach (CapsuleCollider col in GetComponentsInChildren<CapsuleCollider>())
             {
-                us.enabled = false;
+                col.enabled = false;
             }
-            foreach (BoxCollider us in GetComponentsInChildren<BoxCollider>())
+            foreach (BoxCollider boxCol in GetComponentsInChildren<BoxCollider>())
             {
-                us.enabled = false;
+                boxCol.enabled = false;
             }
             GetComponent<BoxCollider>().enabled = true;
             GetComponent<RigidbodyFreezeControl>().SetRigidbodyConstraints(true);
@@ -29,13 +29,13 @@ using UnityEngine;
         public void TurnOnRagdoll(bool gravityOn)
         {
         
-            foreach (CapsuleCollider us in GetComponentsInChildren<CapsuleCollider>())
+            foreach (CapsuleCollider col in GetComponentsInChildren<CapsuleCollider>())
             {
-                us.enabled = true;
+                col.enabled = true;
             }
-            foreach (BoxCollider us in GetComponentsInChildren<BoxCollider>())
+            foreach (BoxCollider boxCol in GetComponentsInChildren<BoxCollider>())
             {
-                us.enabled = true;
+                boxCol.enabled = true;
             }
             GetComponent<BoxCollider>().enabled = false;
             GetComponent<RigidbodyFreezeControl>().SetRigidbodyConstraints(false);
@@ -50,9 +50,9 @@ using UnityEngine;
         if (collision.gameObject.tag == "Block")
         {
             TurnOnRagdoll(true);
-            foreach (Rigidbody us in GetComponentsInChildren<Rigidbody>())
+            foreach (Rigidbody body in GetComponentsInChildren<Rigidbody>())
             {
-                us.AddForce(collision.gameObject.GetComponent<Rigidbody>().velocity);
+                body.AddForce(collision.gameObject.GetComponent<Rigidbody>().velocity);
             }
             
         }
