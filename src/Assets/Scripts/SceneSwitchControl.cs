@@ -20,7 +20,7 @@ public class SceneSwitchControl : MonoBehaviour
     {
         for (int i = 0; i < numBotsInput; i++)
         {
-            botList.Add((GameObject)Instantiate(botExemplar));
+            botList.Add(Instantiate(botExemplar));
             botList[botList.Count - 1].GetComponentInChildren<JumpTarget>().point = new GameObject();
             botList[botList.Count - 1].GetComponentInChildren<JumpTarget>().point.tag = "Player";
             DontDestroyOnLoad(botList[botList.Count - 1].GetComponentInChildren<JumpTarget>().point);

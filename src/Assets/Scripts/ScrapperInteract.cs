@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ScrapperInteract : MonoBehaviour
 {
-    UnityEngine.RaycastHit hitInfo;
+    RaycastHit hitInfo;
 
     //this makes sure the cursor isnt selecting the scrapper and then trying to drag a cube at the same time
     bool clickAndDrag;

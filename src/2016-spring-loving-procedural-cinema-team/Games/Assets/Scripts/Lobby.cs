@@ -16,7 +16,7 @@ public class Lobby : NetworkBehaviour
 
 	public void PlayerLobbyAdd()
 	{
-		instantiateObject = (GameObject)Instantiate (panelPrefab);
+		instantiateObject = Instantiate (panelPrefab);
 		NetworkServer.Spawn(instantiateObject);
 
 		instantiateObject.GetComponent<PlayerInfoUpdate> ().SetLobbyParent (this.gameObject);
