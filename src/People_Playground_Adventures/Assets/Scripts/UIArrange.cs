@@ -7,19 +7,19 @@ public class UIArrange : MonoBehaviour {
     GameObject dummyGameObject;
     public GameObject eventArrangeExemplar;
     public List<string> playerNamesList;
-    int random;
+    int randomIndex;
 
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.M) && playerNamesList.Count > 0)
         {
-            random = Random.Range(0, playerNamesList.Count);
+            randomIndex = Random.Range(0, playerNamesList.Count);
             TestRearrange();
             dummyGameObject = Instantiate(eventArrangeExemplar);
             dummyGameObject.transform.SetParent(transform);
             dummyGameObject.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             dummyGameObject.GetComponent<EventArrange>().CreateDictionary();
-            dummyGameObject.GetComponent<EventArrange>().ConstructTag("RIVETED", playerNamesList[random]);
+            dummyGameObject.GetComponent<EventArrange>().ConstructTag("RIVETED", playerNamesList[randomIndex]);
         }
     }
 
